@@ -1,0 +1,269 @@
+// Plays the engine's part on the stand-in in stubs/: builds the scenes from the project's own classes,
+// feeds typed keys and clicks, runs the frames and prints what the screen would show.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using Unity.Netcode;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    private const int GroundLayer = 6;
+    private const int PlayerLayer = 8;
+    // The level being built, for the parts that the scene's own code joins to it.
+    private static GameObject player, logic;
+
+    public static void Main(string[] args)
+    {
+        Start(args.FirstOrDefault() ?? "MainMenu");
+        Console.WriteLine(Status());
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + e.GetBaseException().Message);
+            }
+            Console.WriteLine(Status());
+        }
+    }
+
+    public static void Start(string scene)
+    {
+        Engine.scenes = new List<string> { "MainMenu", "Level1", "Level2", "EndlessLevel", "Multiplayer", "Lobby" };
+        Engine.build = Build;
+        Engine.Start(scene);
+    }
+
+    // One command a line: keys pressed for one frame ("space w"), "hold d 50", a number of frames with no key, "click Restart".
+    public static void Run(string line)
+    {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return;
+        if (words[0] == "click")
+        {
+            GameObject button = Engine.objects.FirstOrDefault(g => g.name == words[1] && g.activeInHierarchy && g.GetComponent<Button>() != null);
+            (button ?? throw new ArgumentException("no button " + words[1] + " on the screen")).GetComponent<Button>().onClick.Invoke();
+            Frames(1);
+        }
+        else if (words[0] == "hold")
+            Frames(int.Parse(words[2]), Key(words[1]));
+        else if (int.TryParse(words[0], out int count))
+            Frames(count);
+        else
+            Frames(1, words.Select(Key).ToArray());
+    }
+
+    private static KeyCode Key(string word) => word == "esc" ? KeyCode.Escape : Enum.Parse<KeyCode>(word, true);
+
+    // The keys are pressed on the first frame and held on all.
+    private static void Frames(int count, params KeyCode[] keys)
+    {
+        Input.held = new HashSet<KeyCode>(keys);
+        for (int i = 0; i < count; i++)
+        {
+            Input.pressed = new HashSet<KeyCode>(i == 0 ? keys : new KeyCode[0]);
+            Engine.Frame();
+        }
+    }
+
+    public static string Status()
+    {
+        List<GameObject> shown = Engine.objects.Where(g => g.activeInHierarchy).ToList();
+        string line = Engine.scene;
+        NetworkManager net = NetworkManager.Singleton;
+        if (net != null)
+            line += net.IsHost ? " host" : net.IsClient ? " client" : " off";
+        GameObject me = shown.FirstOrDefault(g => g.CompareTag("Character") || g.GetComponent<ControllerMultiplayer>()?.IsOwner == true);
+        if (me != null)
+            line += $" | player {me.transform.position} v {(Vector3)me.GetComponent<Rigidbody2D>().velocity}" + (me.GetComponent<Die>()?.isAlive == false ? " dead" : " alive");
+        line += " | texts: " + string.Join(" / ", shown.Select(g => g.GetComponent<TextMeshProUGUI>()?.text.Replace("\n", "")).Where(t => t != null));
+        line += " | buttons: " + string.Join(" ", shown.Where(g => g.GetComponent<Button>() != null).Select(g => g.transform.parent.gameObject.name + "/" + g.name));
+        line += $" | pipes {shown.Count(g => g.name == "Pipe")} bullets {shown.Count(g => g.name == "Bullet")} | events:";
+        foreach (Animator animator in Engine.objects.Select(g => g.GetComponent<Animator>()).Where(a => a != null))
+        {
+            line += string.Concat(animator.triggers.Select(t => $" {animator.name} {t}"));
+            animator.triggers.Clear();
+        }
+        foreach (AudioSource sound in Engine.objects.Select(g => g.GetComponent<AudioSource>()).Where(s => s != null))
+        {
+            line += string.Concat(Enumerable.Repeat(" " + sound.name, sound.plays));
+            sound.plays = 0;
+        }
+        return line;
+    }
+
+    private static void Build(string scene)
+    {
+        switch (scene)
+        {
+            case "MainMenu":
+                MainMenu menu = new GameObject("MainMenu").AddComponent<MainMenu>();
+                Button("Campaign", menu.gameObject).onClick.AddListener(menu.StartCampaign);
+                Button("Endless", menu.gameObject).onClick.AddListener(menu.StartEndless);
+                Button("Multiplayer", menu.gameObject).onClick.AddListener(menu.StartMultiplayer);
+                break;
+            case "Level1":
+                Level(true, true, false);
+                Score score = Add<Score>(logic, "goal", 3, "scoreText", Text("Score", "0"));
+                Pipes(3);
+                GameObject ground = new GameObject("GroundMap");
+                Box("Ground", ground, 30, -5, 40, 2).layer = GroundLayer;
+                Box("Trap", ground, 12, -3.5f, 2, 1).tag = "Trap";
+                Box("Finish", ground, 45, -2, 2, 4, true).AddComponent<Finish>();
+                Add<Ground>(new GameObject("Ground"), "score", score, "map", ground);
+                break;
+            case "Level2":
+                Level(false, false, true);
+                Box("Ground", null, 20, -5, 60, 2).layer = GroundLayer;
+                Box("End", null, 20, 0, 2, 10).AddComponent<End>();
+                break;
+            case "EndlessLevel":
+                Level(true, false, false);
+                Add<SimpleScore>(logic, "scoreText", Text("Score", "0"));
+                Pipes(8);
+                break;
+            case "Multiplayer":
+                Add<NetworkManager>(new GameObject("NetworkManager"), "playerPrefab", Engine.Prefab(NetworkPlayer));
+                GameObject ui = new GameObject("NetworkManagerUI");
+                Add<NetworkManagerUI>(ui, "hostBtn", Button("Host", ui), "joinBtn", Button("Join", ui));
+                break;
+            case "Lobby":
+                GameObject spawner = new GameObject("GameplayManager");
+                spawner.transform.position = new Vector3(20, 0, 0);
+                spawner.AddComponent<NetworkObject>();
+                Add<GameplayManager>(spawner, "prefab", Engine.Prefab(NetworkPipe));
+                BackButton back = new GameObject("BackButton").AddComponent<BackButton>();
+                Button("Back", back.gameObject).onClick.AddListener(back.BackToMenu);
+                Disconnect exit = new GameObject("Disconnect").AddComponent<Disconnect>();
+                Button("Exit", exit.gameObject).onClick.AddListener(exit.ExitButton);
+                break;
+        }
+    }
+
+    // What every level holds: camera, logic with the game-over screen, pause menu, movement help and the player.
+    private static void Level(bool flying, bool canLand, bool canFly)
+    {
+        GameObject camera = new GameObject("Camera") { tag = "MainCamera" };
+        logic = new GameObject("Logic") { tag = "Logic" };
+        GameObject gameOver = Screen("GameOver");
+        Button("Restart", gameOver).onClick.AddListener(Add<RestartLevel>(logic, "gameOverScreen", gameOver).Restart);
+        GameObject pause = Screen("PauseMenu");
+        Button("Menu", pause).onClick.AddListener(Add<MenuController>(new GameObject("MenuController"), "menu", pause).BackToMenu);
+        TextMeshProUGUI help = Text("MovementText", flying ? "Spacebar - fly \n\nW - shoot" : "A/D - move \n\nSpacebar - jump");
+
+        player = new GameObject("Player") { tag = "Character", layer = PlayerLayer };
+        player.AddComponent<Rigidbody2D>();
+        player.AddComponent<CircleCollider2D>();
+        player.AddComponent<Animator>();
+        Die die = Add<Die>(player, "deathSoundEffect", Sound("death sound"));
+        Add<Controller>(player, "spawnPoint", SpawnPoint(player), "bullet", Engine.Prefab(() => BulletPrefab(false)), "movementText", help,
+            "flySoundEffect", Sound("fly sound"), "shootSoundEffect", Sound("shoot sound"), "isDead", die, "canLand", canLand).enabled = flying;
+        Add<Movement>(player, "jumpableGround", new LayerMask { value = 1 << GroundLayer }, "isDead", die, "canFly", canFly, "movementText", help,
+            "jumpSoundEffect", Sound("jump sound")).enabled = !flying;
+        Add<CameraController>(camera, "player", player);
+    }
+
+    // Pipes every 6 units in a map that MoveGrid scrolls.
+    private static void Pipes(int count)
+    {
+        GameObject map = new GameObject("PipeMap");
+        for (int i = 1; i <= count; i++)
+            Pipe(map, 6 * i, true);
+        Add<MoveGrid>(new GameObject("MoveGrid"), "map", map, "move", player.GetComponent<Movement>());
+    }
+
+    // The gap is 10 high; the Spring is the lower part.
+    private static GameObject Pipe(GameObject map, float x, bool scores)
+    {
+        GameObject pipe = new GameObject("Pipe", map?.transform) { tag = "Pipe" };
+        pipe.transform.localPosition = new Vector3(x, 0, 0);
+        pipe.AddComponent<Animator>();
+        Box("Top", pipe, 0, 15, 2, 20).tag = "Pipe";
+        Box("Spring", pipe, 0, -15, 2, 20).tag = "Pipe";
+        GameObject middle = Box("Middle", pipe, 0, 0, 2, 10, true);
+        if (scores)
+            middle.AddComponent<PipeMiddle>();
+        return pipe;
+    }
+
+    private static GameObject NetworkPipe()
+    {
+        GameObject pipe = Pipe(null, 0, false);
+        pipe.AddComponent<NetworkObject>();
+        pipe.AddComponent<MovePipeMultiplayer>();
+        return pipe;
+    }
+
+    private static GameObject NetworkPlayer()
+    {
+        GameObject networkPlayer = new GameObject("Player") { layer = PlayerLayer };
+        networkPlayer.AddComponent<NetworkObject>();
+        networkPlayer.AddComponent<Rigidbody2D>();
+        networkPlayer.AddComponent<CircleCollider2D>();
+        networkPlayer.AddComponent<Animator>();
+        networkPlayer.AddComponent<OwnerNetworkAnimator>();
+        Add<ControllerMultiplayer>(networkPlayer, "spawnPoint", SpawnPoint(networkPlayer), "bullet", Engine.Prefab(() => BulletPrefab(true)));
+        networkPlayer.AddComponent<DieMultiplayer>();
+        return networkPlayer;
+    }
+
+    private static GameObject BulletPrefab(bool networked)
+    {
+        GameObject bullet = Box("Bullet", null, 0, 0, 0.2f, 0.2f, true);
+        Rigidbody2D rb = bullet.AddComponent<Rigidbody2D>();
+        rb.gravityScale = 0;
+        if (networked)
+        {
+            bullet.AddComponent<NetworkObject>();
+            Add<BulletMultiplayer>(bullet, "rb", rb);
+        }
+        else
+            Add<Bullet>(bullet, "rb", rb);
+        return bullet;
+    }
+
+    private static T Add<T>(GameObject g, params object[] fields) where T : Component, new() => Engine.Set(g.AddComponent<T>(), fields);
+
+    private static GameObject Box(string name, GameObject parent, float x, float y, float width, float height, bool trigger = false)
+    {
+        GameObject box = new GameObject(name, parent?.transform);
+        box.transform.localPosition = new Vector3(x, y, 0);
+        Collider2D collider = box.AddComponent<Collider2D>();
+        collider.size = new Vector2(width, height);
+        collider.isTrigger = trigger;
+        return box;
+    }
+
+    private static Transform SpawnPoint(GameObject shooter)
+    {
+        Transform spawnPoint = new GameObject("SpawnPoint", shooter.transform).transform;
+        spawnPoint.localPosition = new Vector3(1, 0, 0);
+        return spawnPoint;
+    }
+
+    private static GameObject Screen(string name)
+    {
+        GameObject screen = new GameObject(name);
+        screen.SetActive(false);
+        return screen;
+    }
+
+    private static Button Button(string name, GameObject screen) => new GameObject(name, screen.transform).AddComponent<Button>();
+
+    private static TextMeshProUGUI Text(string name, string text)
+    {
+        TextMeshProUGUI label = new GameObject(name).AddComponent<TextMeshProUGUI>();
+        label.text = text;
+        return label;
+    }
+
+    private static AudioSource Sound(string name) => new GameObject(name, player.transform).AddComponent<AudioSource>();
+}
