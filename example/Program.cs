@@ -10,17 +10,16 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    private const int GroundLayer = 6;
-    private const int PlayerLayer = 8;
-    // The level being built, for the parts that the scene's own code joins to it.
-    private static GameObject player, logic;
+    const int GroundLayer = 6;
+    const int PlayerLayer = 8;
+    // The level being built.
+    static GameObject player, logic;
 
     public static void Main(string[] args)
     {
         Start(args.FirstOrDefault() ?? "MainMenu");
         Console.WriteLine(Status());
-        string line;
-        while ((line = Console.ReadLine()) != null)
+        for (string line; (line = Console.ReadLine()) != null; Console.WriteLine(Status()))
         {
             try
             {
@@ -30,7 +29,6 @@ public static class Program
             {
                 Console.WriteLine("error: " + e.GetBaseException().Message);
             }
-            Console.WriteLine(Status());
         }
     }
 
@@ -41,7 +39,7 @@ public static class Program
         Engine.Start(scene);
     }
 
-    // One command a line: keys pressed for one frame ("space w"), "hold d 50", a number of frames with no key, "click Restart".
+    // Keys pressed for one frame ("space w"), "hold d 50", a number of frames with no key, or "click Restart".
     public static void Run(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -50,7 +48,7 @@ public static class Program
         if (words[0] == "click")
         {
             GameObject button = Engine.objects.FirstOrDefault(g => g.name == words[1] && g.activeInHierarchy && g.GetComponent<Button>() != null);
-            (button ?? throw new ArgumentException("no button " + words[1] + " on the screen")).GetComponent<Button>().onClick.Invoke();
+            (button ?? throw new ArgumentException("no button " + words[1])).GetComponent<Button>().onClick.Invoke();
             Frames(1);
         }
         else if (words[0] == "hold")
@@ -61,10 +59,10 @@ public static class Program
             Frames(1, words.Select(Key).ToArray());
     }
 
-    private static KeyCode Key(string word) => word == "esc" ? KeyCode.Escape : Enum.Parse<KeyCode>(word, true);
+    static KeyCode Key(string word) => word == "esc" ? KeyCode.Escape : Enum.Parse<KeyCode>(word, true);
 
     // The keys are pressed on the first frame and held on all.
-    private static void Frames(int count, params KeyCode[] keys)
+    static void Frames(int count, params KeyCode[] keys)
     {
         Input.held = new HashSet<KeyCode>(keys);
         for (int i = 0; i < count; i++)
@@ -77,30 +75,33 @@ public static class Program
     public static string Status()
     {
         List<GameObject> shown = Engine.objects.Where(g => g.activeInHierarchy).ToList();
-        string line = Engine.scene;
         NetworkManager net = NetworkManager.Singleton;
-        if (net != null)
-            line += net.IsHost ? " host" : net.IsClient ? " client" : " off";
+        string line = Engine.scene + (net == null ? "" : net.IsHost ? " host" : net.IsClient ? " client" : " off");
         GameObject me = shown.FirstOrDefault(g => g.CompareTag("Character") || g.GetComponent<ControllerMultiplayer>()?.IsOwner == true);
         if (me != null)
             line += $" | player {me.transform.position} v {(Vector3)me.GetComponent<Rigidbody2D>().velocity}" + (me.GetComponent<Die>()?.isAlive == false ? " dead" : " alive");
-        line += " | texts: " + string.Join(" / ", shown.Select(g => g.GetComponent<TextMeshProUGUI>()?.text.Replace("\n", "")).Where(t => t != null));
-        line += " | buttons: " + string.Join(" ", shown.Where(g => g.GetComponent<Button>() != null).Select(g => g.transform.parent.gameObject.name + "/" + g.name));
-        line += $" | pipes {shown.Count(g => g.name == "Pipe")} bullets {shown.Count(g => g.name == "Bullet")} | events:";
-        foreach (Animator animator in Engine.objects.Select(g => g.GetComponent<Animator>()).Where(a => a != null))
+        line += " | texts: " + string.Join(" / ", shown.Select(g => g.GetComponent<TextMeshProUGUI>()?.text.Replace("\n", "")).Where(t => t != null))
+            + " | buttons:" + string.Concat(shown.Where(g => g.GetComponent<Button>() != null).Select(g => $" {g.transform.parent.gameObject.name}/{g.name}"))
+            + $" | pipes {shown.Count(g => g.name == "Pipe")} bullets {shown.Count(g => g.name == "Bullet")} | since last:";
+        foreach (GameObject g in Engine.objects)
         {
-            line += string.Concat(animator.triggers.Select(t => $" {animator.name} {t}"));
-            animator.triggers.Clear();
-        }
-        foreach (AudioSource sound in Engine.objects.Select(g => g.GetComponent<AudioSource>()).Where(s => s != null))
-        {
-            line += string.Concat(Enumerable.Repeat(" " + sound.name, sound.plays));
-            sound.plays = 0;
+            Animator animator = g.GetComponent<Animator>();
+            AudioSource sound = g.GetComponent<AudioSource>();
+            if (animator != null)
+            {
+                line += string.Concat(animator.triggers.Select(t => $" {g.name} {t}"));
+                animator.triggers.Clear();
+            }
+            if (sound != null)
+            {
+                line += string.Concat(Enumerable.Repeat(" " + g.name, sound.plays));
+                sound.plays = 0;
+            }
         }
         return line;
     }
 
-    private static void Build(string scene)
+    static void Build(string scene)
     {
         switch (scene)
         {
@@ -149,22 +150,20 @@ public static class Program
     }
 
     // What every level holds: camera, logic with the game-over screen, pause menu, movement help and the player.
-    private static void Level(bool flying, bool canLand, bool canFly)
+    static void Level(bool flying, bool canLand, bool canFly)
     {
         GameObject camera = new GameObject("Camera") { tag = "MainCamera" };
         logic = new GameObject("Logic") { tag = "Logic" };
-        GameObject gameOver = Screen("GameOver");
+        GameObject gameOver = new GameObject("GameOver") { activeSelf = false };
         Button("Restart", gameOver).onClick.AddListener(Add<RestartLevel>(logic, "gameOverScreen", gameOver).Restart);
-        GameObject pause = Screen("PauseMenu");
+        GameObject pause = new GameObject("PauseMenu") { activeSelf = false };
         Button("Menu", pause).onClick.AddListener(Add<MenuController>(new GameObject("MenuController"), "menu", pause).BackToMenu);
         TextMeshProUGUI help = Text("MovementText", flying ? "Spacebar - fly \n\nW - shoot" : "A/D - move \n\nSpacebar - jump");
 
-        player = new GameObject("Player") { tag = "Character", layer = PlayerLayer };
-        player.AddComponent<Rigidbody2D>();
-        player.AddComponent<CircleCollider2D>();
-        player.AddComponent<Animator>();
+        player = Body();
+        player.tag = "Character";
         Die die = Add<Die>(player, "deathSoundEffect", Sound("death sound"));
-        Add<Controller>(player, "spawnPoint", SpawnPoint(player), "bullet", Engine.Prefab(() => BulletPrefab(false)), "movementText", help,
+        Add<Controller>(player, "spawnPoint", SpawnPoint(player), "bullet", Engine.Prefab(() => Bullet(false)), "movementText", help,
             "flySoundEffect", Sound("fly sound"), "shootSoundEffect", Sound("shoot sound"), "isDead", die, "canLand", canLand).enabled = flying;
         Add<Movement>(player, "jumpableGround", new LayerMask { value = 1 << GroundLayer }, "isDead", die, "canFly", canFly, "movementText", help,
             "jumpSoundEffect", Sound("jump sound")).enabled = !flying;
@@ -172,54 +171,56 @@ public static class Program
     }
 
     // Pipes every 6 units in a map that MoveGrid scrolls.
-    private static void Pipes(int count)
+    static void Pipes(int count)
     {
         GameObject map = new GameObject("PipeMap");
         for (int i = 1; i <= count; i++)
-            Pipe(map, 6 * i, true);
+            Pipe(map, 6 * i).AddComponent<PipeMiddle>();
         Add<MoveGrid>(new GameObject("MoveGrid"), "map", map, "move", player.GetComponent<Movement>());
     }
 
-    // The gap is 10 high; the Spring is the lower part.
-    private static GameObject Pipe(GameObject map, float x, bool scores)
+    // Gives the pipe's Middle: a gap 10 high between the Top and the Spring.
+    static GameObject Pipe(GameObject map, float x)
     {
         GameObject pipe = new GameObject("Pipe", map?.transform) { tag = "Pipe" };
         pipe.transform.localPosition = new Vector3(x, 0, 0);
         pipe.AddComponent<Animator>();
         Box("Top", pipe, 0, 15, 2, 20).tag = "Pipe";
         Box("Spring", pipe, 0, -15, 2, 20).tag = "Pipe";
-        GameObject middle = Box("Middle", pipe, 0, 0, 2, 10, true);
-        if (scores)
-            middle.AddComponent<PipeMiddle>();
-        return pipe;
+        return Box("Middle", pipe, 0, 0, 2, 10, true);
     }
 
-    private static GameObject NetworkPipe()
+    static GameObject NetworkPipe()
     {
-        GameObject pipe = Pipe(null, 0, false);
+        GameObject pipe = Pipe(null, 0).transform.parent.gameObject;
         pipe.AddComponent<NetworkObject>();
         pipe.AddComponent<MovePipeMultiplayer>();
         return pipe;
     }
 
-    private static GameObject NetworkPlayer()
+    static GameObject NetworkPlayer()
     {
-        GameObject networkPlayer = new GameObject("Player") { layer = PlayerLayer };
-        networkPlayer.AddComponent<NetworkObject>();
-        networkPlayer.AddComponent<Rigidbody2D>();
-        networkPlayer.AddComponent<CircleCollider2D>();
-        networkPlayer.AddComponent<Animator>();
-        networkPlayer.AddComponent<OwnerNetworkAnimator>();
-        Add<ControllerMultiplayer>(networkPlayer, "spawnPoint", SpawnPoint(networkPlayer), "bullet", Engine.Prefab(() => BulletPrefab(true)));
-        networkPlayer.AddComponent<DieMultiplayer>();
-        return networkPlayer;
+        GameObject body = Body();
+        body.AddComponent<NetworkObject>();
+        body.AddComponent<OwnerNetworkAnimator>();
+        Add<ControllerMultiplayer>(body, "spawnPoint", SpawnPoint(body), "bullet", Engine.Prefab(() => Bullet(true)));
+        body.AddComponent<DieMultiplayer>();
+        return body;
     }
 
-    private static GameObject BulletPrefab(bool networked)
+    static GameObject Body()
+    {
+        GameObject body = new GameObject("Player") { layer = PlayerLayer };
+        body.AddComponent<Rigidbody2D>();
+        body.AddComponent<CircleCollider2D>();
+        body.AddComponent<Animator>();
+        return body;
+    }
+
+    static GameObject Bullet(bool networked)
     {
         GameObject bullet = Box("Bullet", null, 0, 0, 0.2f, 0.2f, true);
-        Rigidbody2D rb = bullet.AddComponent<Rigidbody2D>();
-        rb.gravityScale = 0;
+        Rigidbody2D rb = Add<Rigidbody2D>(bullet, "gravityScale", 0f);
         if (networked)
         {
             bullet.AddComponent<NetworkObject>();
@@ -230,40 +231,26 @@ public static class Program
         return bullet;
     }
 
-    private static T Add<T>(GameObject g, params object[] fields) where T : Component, new() => Engine.Set(g.AddComponent<T>(), fields);
+    static T Add<T>(GameObject g, params object[] fields) where T : Component, new() => Engine.Set(g.AddComponent<T>(), fields);
 
-    private static GameObject Box(string name, GameObject parent, float x, float y, float width, float height, bool trigger = false)
+    static GameObject Box(string name, GameObject parent, float x, float y, float width, float height, bool trigger = false)
     {
         GameObject box = new GameObject(name, parent?.transform);
         box.transform.localPosition = new Vector3(x, y, 0);
-        Collider2D collider = box.AddComponent<Collider2D>();
-        collider.size = new Vector2(width, height);
-        collider.isTrigger = trigger;
+        Add<Collider2D>(box, "size", new Vector2(width, height), "isTrigger", trigger);
         return box;
     }
 
-    private static Transform SpawnPoint(GameObject shooter)
+    static Transform SpawnPoint(GameObject shooter)
     {
         Transform spawnPoint = new GameObject("SpawnPoint", shooter.transform).transform;
         spawnPoint.localPosition = new Vector3(1, 0, 0);
         return spawnPoint;
     }
 
-    private static GameObject Screen(string name)
-    {
-        GameObject screen = new GameObject(name);
-        screen.SetActive(false);
-        return screen;
-    }
+    static Button Button(string name, GameObject screen) => new GameObject(name, screen.transform).AddComponent<Button>();
 
-    private static Button Button(string name, GameObject screen) => new GameObject(name, screen.transform).AddComponent<Button>();
+    static TextMeshProUGUI Text(string name, string text) => Add<TextMeshProUGUI>(new GameObject(name), "text", text);
 
-    private static TextMeshProUGUI Text(string name, string text)
-    {
-        TextMeshProUGUI label = new GameObject(name).AddComponent<TextMeshProUGUI>();
-        label.text = text;
-        return label;
-    }
-
-    private static AudioSource Sound(string name) => new GameObject(name, player.transform).AddComponent<AudioSource>();
+    static AudioSource Sound(string name) => new GameObject(name, player.transform).AddComponent<AudioSource>();
 }

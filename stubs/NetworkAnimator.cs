@@ -1,0 +1,9 @@
+// Stand-in for Netcode's NetworkAnimator: only who drives the animation.
+namespace Unity.Netcode.Components;
+
+public class NetworkAnimator : NetworkBehaviour
+{
+    public bool IsServerAuthoritative() => OnIsServerAuthoritative();
+
+    protected virtual bool OnIsServerAuthoritative() => true;
+}
