@@ -1,5 +1,4 @@
-// Plays the engine's part on the stand-in in stubs/: builds the scenes from the project's own classes,
-// feeds typed keys and clicks, runs the frames and prints what the screen would show.
+// Plays the engine's part: builds the scenes, runs the typed commands and prints the screen.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +11,6 @@ public static class Program
 {
     const int GroundLayer = 6;
     const int PlayerLayer = 8;
-    // The level being built.
     static GameObject player, logic;
 
     public static void Main(string[] args)
@@ -39,7 +37,7 @@ public static class Program
         Engine.Start(scene);
     }
 
-    // Keys pressed for one frame ("space w"), "hold d 50", a number of frames with no key, or "click Restart".
+    // See the README.
     public static void Run(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -61,7 +59,6 @@ public static class Program
 
     static KeyCode Key(string word) => word == "esc" ? KeyCode.Escape : Enum.Parse<KeyCode>(word, true);
 
-    // The keys are pressed on the first frame and held on all.
     static void Frames(int count, params KeyCode[] keys)
     {
         Input.held = new HashSet<KeyCode>(keys);
@@ -82,22 +79,8 @@ public static class Program
             line += $" | player {me.transform.position} v {(Vector3)me.GetComponent<Rigidbody2D>().velocity}" + (me.GetComponent<Die>()?.isAlive == false ? " dead" : " alive");
         line += " | texts: " + string.Join(" / ", shown.Select(g => g.GetComponent<TextMeshProUGUI>()?.text.Replace("\n", "")).Where(t => t != null))
             + " | buttons:" + string.Concat(shown.Where(g => g.GetComponent<Button>() != null).Select(g => $" {g.transform.parent.gameObject.name}/{g.name}"))
-            + $" | pipes {shown.Count(g => g.name == "Pipe")} bullets {shown.Count(g => g.name == "Bullet")} | since last:";
-        foreach (GameObject g in Engine.objects)
-        {
-            Animator animator = g.GetComponent<Animator>();
-            AudioSource sound = g.GetComponent<AudioSource>();
-            if (animator != null)
-            {
-                line += string.Concat(animator.triggers.Select(t => $" {g.name} {t}"));
-                animator.triggers.Clear();
-            }
-            if (sound != null)
-            {
-                line += string.Concat(Enumerable.Repeat(" " + g.name, sound.plays));
-                sound.plays = 0;
-            }
-        }
+            + $" | pipes {shown.Count(g => g.name == "Pipe")} bullets {shown.Count(g => g.name == "Bullet")} | since last: " + string.Join(", ", Engine.log);
+        Engine.log.Clear();
         return line;
     }
 
@@ -107,9 +90,9 @@ public static class Program
         {
             case "MainMenu":
                 MainMenu menu = new GameObject("MainMenu").AddComponent<MainMenu>();
-                Button("Campaign", menu.gameObject).onClick.AddListener(menu.StartCampaign);
-                Button("Endless", menu.gameObject).onClick.AddListener(menu.StartEndless);
-                Button("Multiplayer", menu.gameObject).onClick.AddListener(menu.StartMultiplayer);
+                Button("Campaign", menu.gameObject, menu.StartCampaign);
+                Button("Endless", menu.gameObject, menu.StartEndless);
+                Button("Multiplayer", menu.gameObject, menu.StartMultiplayer);
                 break;
             case "Level1":
                 Level(true, true, false);
@@ -118,7 +101,7 @@ public static class Program
                 GameObject ground = new GameObject("GroundMap");
                 Box("Ground", ground, 30, -5, 40, 2).layer = GroundLayer;
                 Box("Trap", ground, 12, -3.5f, 2, 1).tag = "Trap";
-                Box("Finish", ground, 45, -2, 2, 4, true).AddComponent<Finish>();
+                Box("Finish", ground, 45, -2.5f, 2, 3, true).AddComponent<Finish>();
                 Add<Ground>(new GameObject("Ground"), "score", score, "map", ground);
                 break;
             case "Level2":
@@ -137,40 +120,37 @@ public static class Program
                 Add<NetworkManagerUI>(ui, "hostBtn", Button("Host", ui), "joinBtn", Button("Join", ui));
                 break;
             case "Lobby":
-                GameObject spawner = new GameObject("GameplayManager");
-                spawner.transform.position = new Vector3(20, 0, 0);
+                GameObject spawner = Child("GameplayManager", null, 20, 0);
                 spawner.AddComponent<NetworkObject>();
                 Add<GameplayManager>(spawner, "prefab", Engine.Prefab(NetworkPipe));
                 BackButton back = new GameObject("BackButton").AddComponent<BackButton>();
-                Button("Back", back.gameObject).onClick.AddListener(back.BackToMenu);
+                Button("Back", back.gameObject, back.BackToMenu);
                 Disconnect exit = new GameObject("Disconnect").AddComponent<Disconnect>();
-                Button("Exit", exit.gameObject).onClick.AddListener(exit.ExitButton);
+                Button("Exit", exit.gameObject, exit.ExitButton);
                 break;
         }
     }
 
-    // What every level holds: camera, logic with the game-over screen, pause menu, movement help and the player.
     static void Level(bool flying, bool canLand, bool canFly)
     {
         GameObject camera = new GameObject("Camera") { tag = "MainCamera" };
         logic = new GameObject("Logic") { tag = "Logic" };
         GameObject gameOver = new GameObject("GameOver") { activeSelf = false };
-        Button("Restart", gameOver).onClick.AddListener(Add<RestartLevel>(logic, "gameOverScreen", gameOver).Restart);
+        Button("Restart", gameOver, Add<RestartLevel>(logic, "gameOverScreen", gameOver).Restart);
         GameObject pause = new GameObject("PauseMenu") { activeSelf = false };
-        Button("Menu", pause).onClick.AddListener(Add<MenuController>(new GameObject("MenuController"), "menu", pause).BackToMenu);
+        Button("Menu", pause, Add<MenuController>(new GameObject("MenuController"), "menu", pause).BackToMenu);
         TextMeshProUGUI help = Text("MovementText", flying ? "Spacebar - fly \n\nW - shoot" : "A/D - move \n\nSpacebar - jump");
 
         player = Body();
         player.tag = "Character";
         Die die = Add<Die>(player, "deathSoundEffect", Sound("death sound"));
-        Add<Controller>(player, "spawnPoint", SpawnPoint(player), "bullet", Engine.Prefab(() => Bullet(false)), "movementText", help,
+        Add<Controller>(player, "spawnPoint", Child("SpawnPoint", player, 1, 0).transform, "bullet", Engine.Prefab(() => Bullet(false)), "movementText", help,
             "flySoundEffect", Sound("fly sound"), "shootSoundEffect", Sound("shoot sound"), "isDead", die, "canLand", canLand).enabled = flying;
         Add<Movement>(player, "jumpableGround", new LayerMask { value = 1 << GroundLayer }, "isDead", die, "canFly", canFly, "movementText", help,
             "jumpSoundEffect", Sound("jump sound")).enabled = !flying;
         Add<CameraController>(camera, "player", player);
     }
 
-    // Pipes every 6 units in a map that MoveGrid scrolls.
     static void Pipes(int count)
     {
         GameObject map = new GameObject("PipeMap");
@@ -179,11 +159,11 @@ public static class Program
         Add<MoveGrid>(new GameObject("MoveGrid"), "map", map, "move", player.GetComponent<Movement>());
     }
 
-    // Gives the pipe's Middle: a gap 10 high between the Top and the Spring.
+    // Gives the pipe's Middle.
     static GameObject Pipe(GameObject map, float x)
     {
-        GameObject pipe = new GameObject("Pipe", map?.transform) { tag = "Pipe" };
-        pipe.transform.localPosition = new Vector3(x, 0, 0);
+        GameObject pipe = Child("Pipe", map, x, 0);
+        pipe.tag = "Pipe";
         pipe.AddComponent<Animator>();
         Box("Top", pipe, 0, 15, 2, 20).tag = "Pipe";
         Box("Spring", pipe, 0, -15, 2, 20).tag = "Pipe";
@@ -203,7 +183,7 @@ public static class Program
         GameObject body = Body();
         body.AddComponent<NetworkObject>();
         body.AddComponent<OwnerNetworkAnimator>();
-        Add<ControllerMultiplayer>(body, "spawnPoint", SpawnPoint(body), "bullet", Engine.Prefab(() => Bullet(true)));
+        Add<ControllerMultiplayer>(body, "spawnPoint", Child("SpawnPoint", body, 1, 0).transform, "bullet", Engine.Prefab(() => Bullet(true)));
         body.AddComponent<DieMultiplayer>();
         return body;
     }
@@ -235,20 +215,24 @@ public static class Program
 
     static GameObject Box(string name, GameObject parent, float x, float y, float width, float height, bool trigger = false)
     {
-        GameObject box = new GameObject(name, parent?.transform);
-        box.transform.localPosition = new Vector3(x, y, 0);
+        GameObject box = Child(name, parent, x, y);
         Add<Collider2D>(box, "size", new Vector2(width, height), "isTrigger", trigger);
         return box;
     }
 
-    static Transform SpawnPoint(GameObject shooter)
+    static GameObject Child(string name, GameObject parent, float x, float y)
     {
-        Transform spawnPoint = new GameObject("SpawnPoint", shooter.transform).transform;
-        spawnPoint.localPosition = new Vector3(1, 0, 0);
-        return spawnPoint;
+        GameObject child = new GameObject(name, parent?.transform);
+        child.transform.localPosition = new Vector3(x, y, 0);
+        return child;
     }
 
-    static Button Button(string name, GameObject screen) => new GameObject(name, screen.transform).AddComponent<Button>();
+    static Button Button(string name, GameObject screen, Action click = null)
+    {
+        Button button = new GameObject(name, screen.transform).AddComponent<Button>();
+        button.onClick.AddListener(click);
+        return button;
+    }
 
     static TextMeshProUGUI Text(string name, string text) => Add<TextMeshProUGUI>(new GameObject(name), "text", text);
 

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine's player loop, 2D physics and scene loading:
-// the host registers the scenes and the function that builds them, sets Input and runs the frames.
+// Stand-in for the Unity engine's player loop, 2D physics and scene loading, driven by the host.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +12,7 @@ public static class Engine
     public static List<string> scenes = new List<string>();
     public static Action<string> build;
     public static string scene;
+    public static List<string> log = new List<string>();
     internal static string next;
     internal static int frame;
     internal static List<Object> destroyed = new List<Object>();
@@ -20,15 +20,15 @@ public static class Engine
     private static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
     private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-    // Ends all that runs, then loads the scene.
     public static void Start(string sceneName)
     {
         destroyed.AddRange(objects);
+        log.Clear();
         next = sceneName;
         EndFrame();
     }
 
-    // Sets serialized fields by name, as the engine does when it loads a scene.
+    // Sets serialized fields, as a scene load does.
     public static T Set<T>(T target, params object[] fields)
     {
         for (int i = 0; i < fields.Length; i += 2)
@@ -36,7 +36,7 @@ public static class Engine
         return target;
     }
 
-    // Builds a prefab outside the scene; Instantiate builds it again.
+    // Instantiate builds a prefab again.
     public static GameObject Prefab(Func<GameObject> build)
     {
         int first = objects.Count;
@@ -73,14 +73,12 @@ public static class Engine
             Send(b, method);
     }
 
-    // Message methods are private, so they are called by name.
     private static void Send(Component target, string method, object argument = null)
     {
         MethodInfo m = target.GetType().GetMethod(method, Members);
         m?.Invoke(target, argument == null ? null : new[] { argument });
     }
 
-    // Destroys take effect at the end of the frame, then a scene load.
     private static void EndFrame()
     {
         for (int i = 0; i < destroyed.Count; i++)
@@ -113,7 +111,6 @@ public static class Engine
 
     internal static List<Collider2D> Colliders() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).ToList();
 
-    // Moves the bodies, tells each pair that starts to overlap, and pushes bodies out of solid colliders.
     private static void Physics()
     {
         foreach (Rigidbody2D body in objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(b => b != null))
@@ -153,7 +150,6 @@ public static class Engine
             Send(b, message is Collision2D ? "OnCollisionEnter2D" : "OnTriggerEnter2D", message);
     }
 
-    // Out the shorter way, losing the velocity along that axis.
     private static void PushOut(Collider2D self, Rigidbody2D body, Bounds wall)
     {
         Vector3 away = self.bounds.center - wall.center;

@@ -1,5 +1,4 @@
-// Stand-in for Unity's Netcode in one process, with no sockets: the server and its clients are all here,
-// so a server RPC is a plain call.
+// Stand-in for Unity's Netcode in one process, with no sockets: a server RPC is a plain call.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,7 +40,6 @@ public class NetworkManager : MonoBehaviour
         return StartClient(0);
     }
 
-    // There is no host to reach in one process: the client's own player is spawned here.
     public bool StartClient() => StartClient(1);
 
     private bool StartClient(ulong clientId)
@@ -64,7 +62,6 @@ public class NetworkManager : MonoBehaviour
 
 public class NetworkSceneManager
 {
-    // Everyone is in this process, so the network's load is the engine's.
     public void LoadScene(string sceneName, LoadSceneMode loadSceneMode) => SceneManager.LoadScene(sceneName);
 }
 
@@ -109,7 +106,6 @@ public struct NetworkObjectReference
 
     public static implicit operator NetworkObjectReference(NetworkObject networkObject) => new NetworkObjectReference { reference = networkObject };
 
-    // Fails once the object is despawned.
     public bool TryGet(out NetworkObject networkObject)
     {
         networkObject = reference != null && reference.IsSpawned ? reference : null;

@@ -1,4 +1,4 @@
-// Stand-in for Netcode's NetworkAnimator: only who drives the animation.
+// Stand-in for Netcode's NetworkAnimator.
 namespace Unity.Netcode.Components;
 
 public class NetworkAnimator : NetworkBehaviour

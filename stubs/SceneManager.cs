@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's scene manager: loads take effect at the end of the frame (see Engine).
+// Stand-in for the Unity engine's scene manager.
 namespace UnityEngine.SceneManagement;
 
 public enum LoadSceneMode

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI Button and TextMeshPro's text: nothing is drawn, and a click comes from the host.
+// Stand-in for Unity's UI Button and TextMeshPro's text.
 using System;
 using UnityEngine;
 

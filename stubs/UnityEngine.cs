@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's core types: only the members that src/ and the example call.
+// Stand-in for the Unity engine's core types.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +13,6 @@ public class Object
 {
     public static void Destroy(Object obj) => Engine.destroyed.Add(obj);
 
-    // A prefab carries the function that builds it, so each copy gets its own parts.
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
         int first = Engine.objects.Count;
@@ -43,7 +42,6 @@ public class GameObject : Object
         Engine.objects.Add(this);
     }
 
-    // The object itself, then its parents.
     internal IEnumerable<GameObject> lineage
     {
         get
@@ -80,13 +78,9 @@ public class Component : Object
     public T GetComponent<T>() => gameObject.GetComponent<T>();
 }
 
-public class Behaviour : Component
+public class MonoBehaviour : Component
 {
     public bool enabled = true;
-}
-
-public class MonoBehaviour : Behaviour
-{
     internal bool started;
 
     public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Engine.frame + (int)Math.Round(time / Time.deltaTime)));
@@ -159,8 +153,8 @@ public class Rigidbody2D : Component
     public float gravityScale = 1;
 }
 
-// A box of the given size, centred on its object.
-public class Collider2D : Behaviour
+// A box.
+public class Collider2D : Component
 {
     public Vector2 size = new Vector2(1, 1);
     public bool isTrigger;
@@ -185,7 +179,7 @@ public struct LayerMask
 
 public static class Physics2D
 {
-    // Hits a collider on a layer in the mask inside the box that the circle sweeps.
+    // The box that the circle sweeps.
     public static bool CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, LayerMask layerMask)
     {
         Vector3 move = direction * distance;
@@ -194,18 +188,14 @@ public static class Physics2D
     }
 }
 
-public class Animator : Behaviour
+public class Animator : Component
 {
-    public List<string> triggers = new List<string>();
-
-    public void SetTrigger(string trigger) => triggers.Add(trigger);
+    public void SetTrigger(string trigger) => Engine.log.Add(name + " " + trigger);
 }
 
-public class AudioSource : Behaviour
+public class AudioSource : Component
 {
-    public int plays;
-
-    public void Play() => plays++;
+    public void Play() => Engine.log.Add(name);
 }
 
 public enum KeyCode
@@ -213,7 +203,7 @@ public enum KeyCode
     Space, W, A, S, D, Escape
 }
 
-// The host sets the keys pressed this frame and the keys held before each frame.
+// Set by the host.
 public static class Input
 {
     public static HashSet<KeyCode> pressed = new HashSet<KeyCode>();
