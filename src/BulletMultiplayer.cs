@@ -33,7 +33,7 @@ public class BulletMultiplayer : NetworkBehaviour
         // Pipe middles are score triggers, so bullets fly through them instead of being destroyed.
         if (collision.name != "Middle")
         {
-            parent.DestroyServerRpc();
+            parent.DestroyServerRpc(GetComponent<NetworkObject>());
         }
     }
 

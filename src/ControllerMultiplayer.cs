@@ -61,10 +61,11 @@ public class ControllerMultiplayer : NetworkBehaviour
     }
 
     [ServerRpc(RequireOwnership = false)]
-    public void DestroyServerRpc()
+    public void DestroyServerRpc(NetworkObjectReference bullet)
     {
-        // Always removes the oldest bullet, not the one that hit, and throws if the list is empty.
-        GameObject temp = spawnedBullet[0];
+        // Removes the bullet that hit.
+        bullet.TryGet(out NetworkObject hit);
+        GameObject temp = hit.gameObject;
         temp.GetComponent<NetworkObject>().Despawn(true);
         spawnedBullet.Remove(temp);
         Destroy(temp);

@@ -200,20 +200,23 @@ public class GameTests
     }
 
     [Fact]
-    public void BulletOpensThePipeItHitsAndIsDespawnedButAGonePipeStaysShut()
+    public void BulletOpensThePipeItHitsAndIsTheOneDespawnedButAGonePipeStaysShut()
     {
         Play("Multiplayer", "click Host");
         Player.GetComponent<Rigidbody2D>().gravityScale = 0;
         Run("205");
         GameObject pipe = Find("Pipe");
-        Player.transform.position = new Vector3(0, pipe.transform.position.y - 10, 0);
+        float gap = pipe.transform.position.y;
+        Player.transform.position = new Vector3(0, gap, 0);
+        Run("w", "5");
+        Player.transform.position = new Vector3(0, gap - 10, 0);
         Run("w", "60");
         Assert.Equal(1, Logged("Pipe OpenPipe"));
-        Assert.Equal(0, Count("Bullet"));
+        Assert.Equal(gap, Find("Bullet").transform.position.y, 1);
         pipe.GetComponent<NetworkObject>().Despawn(false);
         Run("w", "60");
         Assert.Equal(1, Logged("Pipe OpenPipe"));
-        Assert.Equal(0, Count("Bullet"));
+        Assert.Equal(1, Count("Bullet"));
     }
 
     [Fact]
