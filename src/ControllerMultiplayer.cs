@@ -63,8 +63,8 @@ public class ControllerMultiplayer : NetworkBehaviour
     [ServerRpc(RequireOwnership = false)]
     public void DestroyServerRpc(NetworkObjectReference bullet)
     {
-        // Removes the bullet that hit.
-        bullet.TryGet(out NetworkObject hit);
+        // Removes the bullet that hit; a bullet already despawned by an earlier hit is skipped.
+        if (!bullet.TryGet(out NetworkObject hit)) { return; }
         GameObject temp = hit.gameObject;
         temp.GetComponent<NetworkObject>().Despawn(true);
         spawnedBullet.Remove(temp);

@@ -217,6 +217,13 @@ public class GameTests
         Run("w", "60");
         Assert.Equal(1, Logged("Pipe OpenPipe"));
         Assert.Equal(1, Count("Bullet"));
+        // A bullet that hits two pipes at once asks twice to be despawned.
+        Engine.Set(Find("GameplayManager").GetComponent<GameplayManager>(), "timer", 4f);
+        Run("1");
+        Engine.objects.Last(g => g.name == "Pipe").transform.position = pipe.transform.position;
+        Run("w", "60");
+        Assert.Equal(2, Logged("Pipe OpenPipe"));
+        Assert.Equal(1, Count("Bullet"));
     }
 
     [Fact]
