@@ -16,8 +16,8 @@ public class Bullet : MonoBehaviour
         // The spring is a child of the pipe, so the trigger goes on the parent's Animator.
         if(collision.name == "Spring")
         {
-            Transform g = collision.gameObject.transform.parent;
-            g.GetComponent<Animator>().SetTrigger("OpenPipe");
+            Transform pipe = collision.gameObject.transform.parent;
+            pipe.GetComponent<Animator>().SetTrigger("OpenPipe");
         }
 
         // Middle colliders only count score, so the bullet keeps flying through them.

@@ -26,8 +26,8 @@ public class BulletMultiplayer : NetworkBehaviour
         // Animator.
         if(collision.name == "Spring")
         {
-            Transform g = collision.gameObject.transform.parent;
-            StartAnimationServerRpc(g.GetComponent<NetworkObject>());
+            Transform pipe = collision.gameObject.transform.parent;
+            StartAnimationServerRpc(pipe.GetComponent<NetworkObject>());
         }
 
         // Pipe middles are score triggers, so bullets fly through them instead of being destroyed.
