@@ -66,7 +66,7 @@ public class ControllerMultiplayer : NetworkBehaviour
         // Removes the bullet that hit; a bullet already despawned by an earlier hit is skipped.
         if (!bullet.TryGet(out NetworkObject hit)) { return; }
         GameObject temp = hit.gameObject;
-        temp.GetComponent<NetworkObject>().Despawn(true);
+        hit.Despawn(true);
         spawnedBullet.Remove(temp);
         Destroy(temp);
     }
