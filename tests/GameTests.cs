@@ -212,7 +212,7 @@ public class GameTests
         Player.transform.position = new Vector3(0, gap - 10, 0);
         Run("w", "60");
         Assert.Equal(1, Logged("Pipe OpenPipe"));
-        Assert.Equal(gap, Find("Bullet").transform.position.y, 1);
+        Assert.Equal(gap, Find("Bullet").transform.position.y, 0.1f);
         pipe.GetComponent<NetworkObject>().Despawn(false);
         Run("w", "60");
         Assert.Equal(1, Logged("Pipe OpenPipe"));
